@@ -180,11 +180,12 @@ public class JobTests {
 	[Fact]
 	public void BonusEvery30SecondsAndTheirEffects() {
 		GameManager manager = Game();
+		System.Func<GameObject, bool> bonusFalling = g => g.activeInHierarchy && g.GetComponent<BonusMalus>() != null;
 		Run("wait 29.9");
-		Assert.DoesNotContain(Engine.objects, g => g.activeInHierarchy && g.GetComponent<BonusMalus>() != null);
+		Assert.False(Engine.objects.Any(bonusFalling));
 		Run("wait 0.2");
-		Assert.Contains(Engine.objects, g => g.activeInHierarchy && g.GetComponent<BonusMalus>() != null);
-		foreach (GameObject bonus in Engine.objects.Where(g => g.GetComponent<BonusMalus>() != null).ToList()) {
+		Assert.True(Engine.objects.Any(bonusFalling));
+		foreach (GameObject bonus in Engine.objects.Where(bonusFalling).ToList()) {
 			Object.Destroy(bonus);
 		}
 		Drop(manager.bonus[3]);
