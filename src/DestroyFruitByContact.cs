@@ -29,7 +29,7 @@ public class DestroyFruitByContact : MonoBehaviour {
 		}
 
 		// Anything else that is not fruit or bomb just removes the fruit without scoring.
-		if(other.tag == "Player" || other.tag == "Shield")
+		if(other.tag == "Player" || other.gameObject == gameManager.bogieShield)
 		{
             gameManager.addScore(scoreValue);
             Instantiate(playerCollect, other.transform.position, other.transform.rotation);

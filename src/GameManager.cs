@@ -174,8 +174,10 @@ public class GameManager : MonoBehaviour {
 	public void LoseLife() {
 		lives--;
 		Destroy(cloneBogie);
-        // The character is respawned by name after resetDelay seconds.
-        Invoke("SetupBogie", resetDelay);
+        // The character is respawned by name after resetDelay seconds while lives are left.
+        if (lives > 0) {
+            Invoke("SetupBogie", resetDelay);
+        }
 		ClearImageLive();
 		shield = false;
 		cloud = false;

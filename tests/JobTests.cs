@@ -238,6 +238,8 @@ public class JobTests {
 		LoseAllLives(manager);
 		Assert.True(manager.newRecord.active && !manager.gameOver.active);
 		Assert.Equal(0.25f, Time.timeScale);
+		Run("wait 4");
+		Assert.Null(Player);
 		Assert.Equal(new[] { "game" }, Scenes(Run("type Ann", "click ok")));
 		Assert.Contains("  Ann: 2\n", Run("back", "click yes", "click scores", "show"));
 	}
