@@ -32,9 +32,9 @@ public class ScoreView : MonoBehaviour {
 		difficileNome = PlayerPrefs.GetString("DifficileNome");
 
 		// Each line is shown as "name: score".
-		facileText.text = facileNome.ToString() + ": " + facile.ToString();
-		medioText.text = medioNome.ToString() + ": " + medio.ToString();
-		difficileText.text = difficileNome.ToString() + ": " + difficile.ToString();
+		facileText.text = facileNome + ": " + facile;
+		medioText.text = medioNome + ": " + medio;
+		difficileText.text = difficileNome + ": " + difficile;
     }
 
     // Update is called once per frame
