@@ -28,20 +28,20 @@ public class AnimationSplashScreen : MonoBehaviour {
     	if (finito_due) {
     		SceneManager.LoadScene("_menu");
     	} else if (finito_uno) {
-    		float tmp = website.transform.position.x + 6f;
-    		if (tmp < (Screen.width/2)) {
-    			website.transform.position = new Vector2(tmp, website.transform.position.y);
+    		float newX = website.transform.position.x + 6f;
+    		if (newX < (Screen.width/2)) {
+    			website.transform.position = new Vector2(newX, website.transform.position.y);
     		} else {
     			finito_due = true;
     		}
 
     	} else {
     		// Moves 3 pixels per frame, so the speed depends on frame rate.
-    		float tmp = logo.transform.position.x - 3;	
-    		if (tmp < (Screen.width/2)) {
+    		float newX = logo.transform.position.x - 3;	
+    		if (newX < (Screen.width/2)) {
     			finito_uno = true;
     		} else {
-    			logo.transform.position = new Vector2(tmp, logo.transform.position.y);
+    			logo.transform.position = new Vector2(newX, logo.transform.position.y);
     		}
     	}
     }

@@ -211,19 +211,19 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void newBestScore() {
-		int tmp = 0;
+		int bestScore = 0;
 		// The difficulty is told apart only by percentBomb: 10 easy, 30 medium, anything else
 		// hard.
 		if (percentBomb == 10) {
-			tmp = PlayerPrefs.GetInt("Facile"); 
+			bestScore = PlayerPrefs.GetInt("Facile"); 
 		} else if (percentBomb == 30) {
-			tmp = PlayerPrefs.GetInt("Medio"); 
+			bestScore = PlayerPrefs.GetInt("Medio"); 
 		} else {
-			tmp = PlayerPrefs.GetInt("Difficile"); 
+			bestScore = PlayerPrefs.GetInt("Difficile"); 
 		}
 
 		// A tie does not count as a new record.
-		if (score > tmp) {
+		if (score > bestScore) {
 			gameOver.SetActive(false);
 			newRecord.SetActive(true);
 			if (percentBomb == 10) {

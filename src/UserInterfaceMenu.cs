@@ -81,8 +81,8 @@ public class UserInterfaceMenu : MonoBehaviour {
 	/// </summary>
 	public void acquistaUsa(int idBogie) {
 		string keyBogie = "Bogie" + idBogie;
-		int tmp = PlayerPrefs.GetInt(keyBogie);
-		if (tmp == 1) {
+		int owned = PlayerPrefs.GetInt(keyBogie);
+		if (owned == 1) {
 			PlayerPrefs.SetInt("MyBogie", idBogie);
 			Store.mystore.setInUso(idBogie);
 		} else {
